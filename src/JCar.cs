@@ -1,5 +1,11 @@
 using UnityEngine;
 
+public enum JWheelDrive {
+	Front,
+	Back,
+	All
+}
+
 // a standard car with wheel colliders
 public class JCar : MonoBehaviour {
 	public GameObject checkForActive;

@@ -52,6 +52,7 @@ public class LevelSelection : MonoBehaviour {
     }
 
     public void setLevel(Levels.Level level) {
+        lvl = level;
         // Zero-pads single digits, so 7 becomes "07".
         if (levelNumber < 10)
         {

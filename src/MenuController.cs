@@ -197,7 +197,7 @@ public class MenuController : MonoBehaviour {
 
 						// Only the chosen truck's Normal and Kids buttons are shown on the
 						// difficulty screen.
-						if(Levels.getTruck() == Levels.TruckTypes.PACCAR){
+						if(Levels.getTruck() == Levels.TruckTypes.TRUCK_1){
 							NGUITools.SetActive(truck1Normal, true);
 							NGUITools.SetActive(truck1Kids, true);
 							NGUITools.SetActive(truck2Normal, false);
@@ -321,9 +321,8 @@ public class MenuController : MonoBehaviour {
 	}
 
 	public void prevHelp(){
-		// Lets currentHelpScreen reach 0, and then the index below becomes -1 and throws, so the
-		// left arrow must stay hidden on screen 1.
-		if((currentHelpScreen-1) >= 0){
+		// Stops at screen 1, as nextHelp stops at the last screen.
+		if(currentHelpScreen > 1){
 			currentHelpScreen --;
 
 			if(currentHelpScreen == 1){

@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class TruckSelection : MonoBehaviour {
 
-	public Levels.TruckTypes truck  = Levels.TruckTypes.FREIGHTLINER;
-	public Levels.Mods  mode = Levels.Mods.NORMAL;
+	public Levels.TruckTypes truck  = Levels.TruckTypes.TRUCK_2;
+	public Levels.Mods  mode = Levels.Mods.CAREER;
 
 	// Use this for initialization
 	void Start () {

@@ -21,7 +21,7 @@ public class TutorialCollider : MonoBehaviour {
 		if(!_isDone){
 			_isDone = true;
 
-			Tutorial tutorial = transform.parent.GetComponent<Tutorial>();
+			UITutorial tutorial = transform.parent.GetComponent<UITutorial>();
 			tutorial.showStep(gameObject.name);
 		}
 	}
