@@ -69,7 +69,8 @@ namespace UnityEngine {
 			List<GameObject> before = Host.activeTree(this);
 			activeSelf = value;
 			if (value) {
-				foreach (GameObject go in Host.activeTree(this)) Host.wake(go);
+				foreach (GameObject go in Host.activeTree(this))
+					foreach (MonoBehaviour b in go.behaviours()) Host.wake(b);
 			} else {
 				foreach (GameObject go in before)
 					foreach (MonoBehaviour b in go.behaviours())
@@ -92,7 +93,7 @@ namespace UnityEngine {
 		public Component AddComponent(Type type) {
 			Component c = (Component)Activator.CreateInstance(type);
 			c.attach(this);
-			if (!Host.building && activeInHierarchy) Host.wake(this);
+			if (!Host.building && activeInHierarchy && c is MonoBehaviour b) Host.wake(b);
 			return c;
 		}
 
@@ -203,13 +204,15 @@ namespace UnityEngine {
 			Application.loadedLevelName = level;
 			levelStart = now;
 			Time.timeSinceLevelLoad = 0;
+			int built = objects.Count;
 			building = true;
 			try {
 				(build ?? (scenes.TryGetValue(level, out Action b) ? b : null))?.Invoke();
 			} finally {
 				building = false;
 			}
-			foreach (GameObject go in objects.ToArray()) if (go.activeInHierarchy) wake(go);
+			foreach (GameObject go in objects.Skip(built).Where(o => o.activeInHierarchy).ToArray())
+				foreach (MonoBehaviour b in go.behaviours()) wake(b);
 		}
 
 		/// <summary>Everything back to a blank start: no objects, no coroutines, time 0.</summary>
@@ -273,11 +276,9 @@ namespace UnityEngine {
 			c.resumeAt = now + (wait != null ? wait.seconds : 0);
 		}
 
-		internal static void wake(GameObject go) {
-			foreach (MonoBehaviour b in go.behaviours()) {
-				if (!b.awoken) { b.awoken = true; call(b, "Awake"); }
-				if (b.enabled && !b.destroyed) call(b, "OnEnable");
-			}
+		internal static void wake(MonoBehaviour b) {
+			if (!b.awoken) { b.awoken = true; call(b, "Awake"); }
+			if (b.enabled && !b.destroyed) call(b, "OnEnable");
 		}
 
 		internal static List<GameObject> activeTree(GameObject root) {
