@@ -48,10 +48,10 @@ public class Controllers : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Turns the device's frame a quarter about x, so a device held upright in landscape reads as
-	/// level.
+	/// In landscape the device's up axis runs along the screen's long side, so its height is the
+	/// tilt that steers and no turn is needed; the z of the converted frame is the height.
 	/// </summary>
 	public static Quaternion GetRotFix(){
-		return Quaternion.Euler(90, 0, 0);
+		return Quaternion.identity;
 	}
 }
