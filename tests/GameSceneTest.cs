@@ -210,13 +210,13 @@ public class GameSceneTest : GameTest {
 		Assert.Equal(0.3f, car.steering);
 
 		Controllers.activeController = Controllers.controllerTypes.TILE;
-		Input.gyro.attitude = Quaternion.AngleAxis(60, new Vector3(1, 0, 0));
+		Input.gyro.attitude = Quaternion.AngleAxis(-30, new Vector3(1, 0, 0));
 		Host.Step();
 		Assert.Equal(0.5f, car.steering, 3);
 		Screen.orientation = ScreenOrientation.LandscapeRight;
 		Host.Step();
 		Assert.Equal(-0.5f, car.steering, 3);
-		Input.gyro.attitude = Quaternion.AngleAxis(80, new Vector3(1, 0, 0));
+		Input.gyro.attitude = Quaternion.AngleAxis(-10, new Vector3(1, 0, 0));
 		Host.Step();
 		Assert.Equal(0f, car.steering);
 
