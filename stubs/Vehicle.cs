@@ -13,12 +13,12 @@ public class Drivetrain : MonoBehaviour {
 
 public abstract class CarController : MonoBehaviour {
 	protected Drivetrain drivetrain;
-	public float throttle, brake, steering, handbrake, clutch;
+	public float throttle, brake, steering;
 
 	protected void Awake() { drivetrain = GetComponent<Drivetrain>(); }
 
 	protected void FixedUpdate() {
-		GetInput(out throttle, out brake, out steering, out handbrake, out clutch, out bool startEngine, out int targetGear);
+		GetInput(out throttle, out brake, out steering, out float handbrake, out float clutch, out bool startEngine, out int targetGear);
 		if (startEngine) drivetrain.StartEngine();
 		drivetrain.gear = targetGear;
 	}
