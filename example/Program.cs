@@ -37,7 +37,6 @@ public static class Program {
 		truckButton = truck.gameObject;
 		menu.truck1Normal = make<DifficultySelection>("Truck1Normal", difficultyPanel).gameObject;
 		menu.truck1Kids = make<DifficultySelection>("Truck1Kids", difficultyPanel).gameObject;
-		menu.truck1Kids.GetComponent<DifficultySelection>().difficulty = Levels.Difficulty.KIDS;
 		menu.truck2Normal = make<DifficultySelection>("Truck2Normal", difficultyPanel).gameObject;
 		menu.truck2Kids = make<DifficultySelection>("Truck2Kids", difficultyPanel).gameObject;
 		normalButton = menu.truck1Normal;
