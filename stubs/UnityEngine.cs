@@ -297,28 +297,25 @@ namespace UnityEngine {
 			coroutines.RemoveAll(c => c.owner.gameObject == go);
 		}
 
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
-		internal static MethodInfo method(Type type, string name) {
-			if (!methods.TryGetValue((type, name), out MethodInfo m)) {
+		/// <summary>The method of that name here or in a base class; with an argument, the one that takes it first.</summary>
+		internal static MethodInfo method(Type type, string name, bool withArg = false) {
+			if (!methods.TryGetValue((type, name, withArg), out MethodInfo m)) {
 				for (Type t = type; m == null && t != null; t = t.BaseType) {
 					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.Where(x => x.Name == name && x.GetParameters().Length <= 1)
-						.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+						.OrderBy(x => x.GetParameters().Length == (withArg ? 1 : 0) ? 0 : 1).FirstOrDefault();
 				}
-				methods[(type, name)] = m;
+				methods[(type, name, withArg)] = m;
 			}
 			return m;
 		}
 
 		/// <summary>Sends a message: the method is called with the argument if it takes one.</summary>
 		internal static void call(MonoBehaviour b, string name, object arg = null) {
-			MethodInfo m = method(b.GetType(), name);
+			MethodInfo m = method(b.GetType(), name, arg != null);
 			if (m == null) return;
-			if (arg != null) {
-				MethodInfo withArg = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { arg.GetType() }, null);
-				if (withArg != null) m = withArg;
-			}
 			try {
 				m.Invoke(b, m.GetParameters().Length == 1 ? new[] { arg } : null);
 			} catch (TargetInvocationException e) {
