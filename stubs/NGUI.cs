@@ -104,6 +104,8 @@ public class UICamera : MonoBehaviour {
 	public static Camera currentCamera;
 	public static Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
 
+	void Awake() { currentCamera = GetComponent<Camera>(); }
+
 	/// <summary>Hits the active object whose box collider holds the point (x and y).</summary>
 	public static bool Raycast(Vector3 inPos, out RaycastHit hit) {
 		BoxCollider box = Host.objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<BoxCollider>())

@@ -153,10 +153,13 @@ namespace UnityEngine {
 	}
 
 	/// <summary>Plays until stopped.</summary>
+	/// <summary>Plays its clip for length seconds of the host's clock.</summary>
 	public class Animation : Behaviour {
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public float length = 1;
+		float end = float.NegativeInfinity;
+		public bool isPlaying { get { return Time.time < end; } }
+		public void Play() { end = Time.time + length; }
+		public void Stop() { end = float.NegativeInfinity; }
 	}
 
 	public class GUITexture : Behaviour { }

@@ -235,7 +235,7 @@ public class GameSceneTest : GameTest {
 	public void SteeringWheelTurnsUnderTheFingerUpToItsLimitAndSpringsBack() {
 		SteeringWheelKZ wheel = null;
 		scene(() => {
-			UICamera.currentCamera = make<Camera>("Camera");
+			make<Camera>("Camera").gameObject.AddComponent<UICamera>();
 			wheel = make<SteeringWheelKZ>("Wheel");
 			wheel.gameObject.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
 			wheel.maximumAngle = 60;
@@ -377,7 +377,7 @@ public class GameSceneTest : GameTest {
 		Assert.Equal("Obstacle_Done", box.tag);
 		Assert.Equal(0, penalty(truck, box));
 		Assert.Equal(1f, PlayerPrefs.GetFloat("truck_obstacle"));
-		obsUI.hideUI();
+		Host.Run(1.1f);
 		Assert.Equal(10, penalty(truck, cone.gameObject));
 		Assert.True(obsUI.minus10.isPlaying);
 		Assert.Equal(2f, PlayerPrefs.GetFloat("truck_obstacle"));
@@ -415,10 +415,11 @@ public class GameSceneTest : GameTest {
 		Assert.True(ui.minus5.isPlaying && ui.minus5.gameObject.active);
 		ui.showUI(10);
 		Assert.False(ui.minus10.isPlaying || ui.minus10.gameObject.active);
-		ui.hideUI();
-		Assert.False(ui.minus5.isPlaying || ui.minus5.gameObject.active);
+		Host.Run(1.1f);
 		ui.showUI(7);
 		Assert.True(ui.minus10.isPlaying && ui.minus10.gameObject.active);
+		ui.hideUI();
+		Assert.False(ui.minus10.isPlaying || ui.minus10.gameObject.active);
 	}
 
 	[Fact]
@@ -508,9 +509,13 @@ public class GameSceneTest : GameTest {
 		Assert.Equal(1, PlayerPrefs.GetInt("achievement_distance"));
 		Assert.Equal("50 obstacles hit", panel.text.text);
 
-		panel.animation.Stop();
+		Host.Run(1.1f);
 		update("obstacle");
 		Assert.False(panel.animation.isPlaying);
+		PlayerPrefs.SetInt("highscore", 1000);
+		update("highscore");
+		Assert.Equal("A highscore total of 1000", panel.text.text);
+		Host.Run(1.1f);
 		TruckerAchievements.resetAchievements();
 		update("obstacle");
 		Assert.True(panel.animation.isPlaying);
