@@ -152,7 +152,6 @@ namespace UnityEngine {
 		public void Stop() { isPlaying = false; }
 	}
 
-	/// <summary>Plays until stopped.</summary>
 	/// <summary>Plays its clip for length seconds of the host's clock.</summary>
 	public class Animation : Behaviour {
 		public float length = 1;
