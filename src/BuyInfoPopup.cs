@@ -50,7 +50,7 @@ public class BuyInfoPopup : MonoBehaviour {
 		switch(type){
 			case "pending":
 				label.text = "Connecting...";
-				
+				closeStatus = false;
 				break;
 			case "internet_error":
 				label.text = "No connection";

@@ -16,7 +16,7 @@ public class Fence : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter(Collision collision)
 	{
-		force = collision.relativeVelocity.magnitude*collision.gameObject.rigidbody.mass;
+		force = collision.relativeVelocity.magnitude*collision.rigidbody.mass;
 		if (force > MinImpactForce)
 		{
 			body = gameObject.AddComponent<Rigidbody>();

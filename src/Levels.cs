@@ -506,6 +506,7 @@ public class Levels : MonoBehaviour {
     public static Level getLevel() {
         if (currentLevelObject == null) {
             init(LevelTypes.NORMAL, TruckTypes.TRUCK_1, Difficulty.NORMAL);
+            setLevel(currentLevel);
         }
         return _currentLevels[currentLevel - 1];
     }
@@ -594,11 +595,13 @@ public class Levels : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unlocks the level after the current one.
+    /// Unlocks the level after the current one; after the last level there is none.
     /// </summary>
     public void unlockLevel() {
-        Level next = getLevel(currentLevel + 1);
-        next.Unlocked = true;
+        Level next = getLevelNext();
+        if (next != null) {
+            next.Unlocked = true;
+        }
     }
 
     public void unlockLevel(int num) {

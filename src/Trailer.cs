@@ -58,8 +58,9 @@ public class Trailer : MonoBehaviour {
 		// back.
 		if(col.gameObject.tag == "Obstacle"){
 			Debug.Log("Remove Points");
-			// Assumes that any object tagged Obstacle has an Obstacle component.
-			int points = col.gameObject.GetComponent<Obstacle>().points;
+			// Tagged objects without an Obstacle component cost 5, as they do for the truck.
+			Obstacle obstacle = col.gameObject.GetComponent<Obstacle>();
+			int points = obstacle != null ? obstacle.points : 5;
 			GameController.getInstance().setFailTime(points);
 			
 			UIObstacle.getInstance().showUI(points);

@@ -15,13 +15,14 @@ public class TrailerJoint : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Connects only when the trigger collider has the same name as this object.
+	/// Connects only when the trigger collider has the same name as this object and the trailer
+	/// is not connected yet.
 	/// </summary>
 	void OnTriggerEnter(Collider col){
 
 		Debug.Log(col.name);
 
-		if(col.name == gameObject.name){
+		if(col.name == gameObject.name && truck.GetComponent<CharacterJoint>() == null){
 			// Kinematic here is cleared again by connectTrailer right after.
 			truck.rigidbody.isKinematic = true;
 			truck.GetComponent<Truck>().connectTrailer();

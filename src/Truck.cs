@@ -79,6 +79,8 @@ public class Truck : MonoBehaviour {
 	public void restart(){
 
 		StopCoroutine("checkDistance");
+		// The next drive counts from its own first position, not from where this one ended.
+		lastPosition = Vector3.zero;
 
 		gameObject.rigidbody.isKinematic = false;
 		gameObject.rigidbody.velocity = Vector3.zero;

@@ -54,11 +54,14 @@ namespace UnityEngine {
 	public class Collision {
 		public readonly GameObject gameObject;
 		public readonly Collider collider;
+		/// <summary>The body that other or one of its parents carries.</summary>
+		public readonly Rigidbody rigidbody;
 		public readonly Vector3 relativeVelocity;
 
 		public Collision(GameObject other, Vector3 relativeVelocity) {
 			gameObject = other;
 			collider = other.GetComponent<Collider>();
+			for (Transform t = other.transform; rigidbody == null && t != null; t = t.parent) rigidbody = t.GetComponent<Rigidbody>();
 			this.relativeVelocity = relativeVelocity;
 		}
 	}

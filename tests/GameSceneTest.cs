@@ -84,7 +84,8 @@ public class GameSceneTest : GameTest {
 			c.wheelDrive = JWheelDrive.Back;
 			c.frontBar = make<RollBar>("FrontBar", c);
 			c.backBar = make<RollBar>("BackBar", c);
-			c.shiftCentre = child("Centre", c).transform;
+			c.transform.position = new Vector3(3, 0, 0);
+			c.shiftCentre = at("Centre", c.gameObject, 3, -1).transform;
 			Transform[] w = new[] { "FR", "FL", "BR", "BL", "BR2", "BL2" }.Select(n => child(n, c).transform).ToArray();
 			c.wheelFR = w[0]; c.wheelFL = w[1]; c.wheelBR = w[2]; c.wheelBL = w[3]; c.wheelBR2 = w[4]; c.wheelBL2 = w[5];
 		});
@@ -269,6 +270,7 @@ public class GameSceneTest : GameTest {
 		c.automatic = false;
 		WheelCollider[] w = c.GetComponentsInChildren<WheelCollider>();
 		AudioSource engine = c.GetComponent<AudioSource>();
+		Assert.Equal(new Vector3(0, 0, -1), c.rigidbody.centerOfMass);
 		Input.axes["Vertical"] = 1;
 		Host.Step();
 		Assert.True(gc.gameStarted);
@@ -405,6 +407,10 @@ public class GameSceneTest : GameTest {
 		Assert.True(obsUI.minus10.isPlaying);
 		Assert.Equal("Obstacle_Done", cone.tag);
 		Assert.Equal(0, penalty(trailer, cone.gameObject));
+		GameObject box = child("Box");
+		box.tag = "Obstacle";
+		Assert.Equal(5, penalty(trailer, box));
+		Assert.Equal("Obstacle_Done", box.tag);
 	}
 
 	[Fact]
@@ -578,9 +584,10 @@ public class GameSceneTest : GameTest {
 
 		GameObject body = child("Truck");
 		body.AddComponent<Rigidbody>().mass = 2;
-		send(fence, "OnCollisionEnter", new Collision(body, new Vector3(0.4f, 0, 0)));
+		GameObject hull = child("Hull", body.transform);
+		send(fence, "OnCollisionEnter", new Collision(hull, new Vector3(0.4f, 0, 0)));
 		Assert.Null(fence.rigidbody);
-		send(fence, "OnCollisionEnter", new Collision(body, new Vector3(1, 0, 0)));
+		send(fence, "OnCollisionEnter", new Collision(hull, new Vector3(1, 0, 0)));
 		Assert.Equal(200f, fence.rigidbody.mass);
 		Assert.False(fence);
 

@@ -36,6 +36,7 @@ public class LevelRulesTest : GameTest {
 		Assert.True(Levels.getLevel(36).Unlocked);
 		Assert.Same(Levels.getLevel(36), Levels.getLevelNext());
 		Levels.setLevel(36);
+		Levels.getInstance().unlockLevel();
 		Assert.Null(Levels.getLevelNext());
 	}
 
