@@ -26,10 +26,10 @@ public class DifficultySelection : MonoBehaviour {
 			Levels.init (Levels.getLevelType(), Levels.getTruck(), difficulty);
 			List<Levels.Level> levels = Levels.getLevels();
 			Debug.Log(levels.Count);
-			LevelSelection[] bts = GameObject.Find("LevelsPanel").GetComponentsInChildren<LevelSelection>();
+			LevelSelection[] buttons = GameObject.Find("LevelsPanel").GetComponentsInChildren<LevelSelection>();
 			int i = 0;
-			foreach(LevelSelection bt in bts) {
-				bt.setLevel (levels[bt.levelNumber-1]);
+			foreach(LevelSelection button in buttons) {
+				button.setLevel (levels[button.levelNumber-1]);
 				i++;
 			}
 		} else {

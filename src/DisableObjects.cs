@@ -14,11 +14,11 @@ public class DisableObjects : MonoBehaviour
 	/// </summary>
 	void Start ()
 	{
-		Component[] objdet = theObject.transform.GetComponentsInChildren (typeof(Renderer));
+		Component[] components = theObject.transform.GetComponentsInChildren (typeof(Renderer));
 		
-		renders = new Renderer[objdet.Length];
-		for (int i=0; i<objdet.Length; i++) {
-			renders [i] = (Renderer)objdet [i];
+		renders = new Renderer[components.Length];
+		for (int i=0; i<components.Length; i++) {
+			renders [i] = (Renderer)components [i];
 		}
 		
 		

@@ -41,11 +41,11 @@ public class LevelSelection : MonoBehaviour {
         Debug.Log("unlockAllLevels event");
         List<Levels.Level> levels = Levels.getLevels();
         Debug.Log(levels.Count);
-        LevelSelection[] bts = GameObject.Find("LevelsPanel").GetComponentsInChildren<LevelSelection>();
+        LevelSelection[] buttons = GameObject.Find("LevelsPanel").GetComponentsInChildren<LevelSelection>();
         int i = 0;
-        foreach (LevelSelection bt in bts)
+        foreach (LevelSelection button in buttons)
         {
-            bt.setLevel(levels[i]);
+            button.setLevel(levels[i]);
             i++;
         }
 

@@ -133,11 +133,11 @@ public class Levels : MonoBehaviour {
             // re-saving a full level does not count twice. Reaching 25 sets truck_2_unlocked.
             if (result == "111" && before != "111") {
                 if (PlayerPrefs.HasKey("truck_3stars")) {
-                    float opsd = PlayerPrefs.GetFloat("truck_3stars");
-                    if (opsd + 1 >= 25) {
+                    float stars = PlayerPrefs.GetFloat("truck_3stars");
+                    if (stars + 1 >= 25) {
                         PlayerPrefs.SetInt("truck_2_unlocked", 1);
                     }
-                    PlayerPrefs.SetFloat("truck_3stars", opsd + 1);
+                    PlayerPrefs.SetFloat("truck_3stars", stars + 1);
                 } else {
                     PlayerPrefs.SetFloat("truck_3stars", 1);
                 }

@@ -112,8 +112,8 @@ public class Truck : MonoBehaviour {
 	public void connectTrailer(){
 		// Adds a new joint on each connect, so disconnectTrailer must come first to avoid stacking
 		// joints.
-		CharacterJoint sj = gameObject.AddComponent<CharacterJoint>();
-		sj.connectedBody = trailer.rigidbody;
+		CharacterJoint joint = gameObject.AddComponent<CharacterJoint>();
+		joint.connectedBody = trailer.rigidbody;
 
 		trailer.GetComponent<Trailer>().disactivate();
 
@@ -162,9 +162,9 @@ public class Truck : MonoBehaviour {
 			// The lifetime collision count is stored as a float so it can feed the achievement
 			// check.
 			if(PlayerPrefs.HasKey("truck_obstacle")){
-				float od = PlayerPrefs.GetFloat("truck_obstacle");
+				float count = PlayerPrefs.GetFloat("truck_obstacle");
 				
-				PlayerPrefs.SetFloat("truck_obstacle", od + 1);
+				PlayerPrefs.SetFloat("truck_obstacle", count + 1);
 			}else{
 				PlayerPrefs.SetFloat("truck_obstacle", 1);
 			}

@@ -15,9 +15,9 @@ public class UIPagePagination : MonoBehaviour {
 	void OnClick(){
 		SpringPanel sp = SpringPanel.Begin(springPanel, new Vector3(value,12.94721f,0f),6f);
 		Debug.Log(content.transform.localPosition);
-		UISprite[] arr = transform.parent.GetComponentsInChildren<UISprite>();
-		foreach(UISprite l in arr){
-			l.spriteName = "pagination_off";
+		UISprite[] sprites = transform.parent.GetComponentsInChildren<UISprite>();
+		foreach(UISprite sprite in sprites){
+			sprite.spriteName = "pagination_off";
 		}
 		GetComponent<UISprite>().spriteName = "pagination_on";
 	}
