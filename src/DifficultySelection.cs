@@ -27,10 +27,8 @@ public class DifficultySelection : MonoBehaviour {
 			List<Levels.Level> levels = Levels.getLevels();
 			Debug.Log(levels.Count);
 			LevelSelection[] buttons = GameObject.Find("LevelsPanel").GetComponentsInChildren<LevelSelection>();
-			int i = 0;
 			foreach(LevelSelection button in buttons) {
 				button.setLevel (levels[button.levelNumber-1]);
-				i++;
 			}
 		} else {
 			Application.LoadLevel ("pregame");

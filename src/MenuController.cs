@@ -67,10 +67,9 @@ public class MenuController : MonoBehaviour {
 
 		PlayerPrefs.SetInt("access", 1);
 
-		UICenterOnChild c = centerComp;
 		// Keeps currentHelpScreen and the arrows in sync when the player swipes the help carousel
 		// by hand.
-		c.onFinished += onFinish;
+		centerComp.onFinished += onFinish;
 
 		TruckerAchievements.init();
 
@@ -316,7 +315,7 @@ public class MenuController : MonoBehaviour {
 			NGUITools.SetActive(helpLeftArrow, true);
 
 			helpCounter ++;
-			SpringPanel sp = SpringPanel.Begin(helpPanel, new Vector3(helpPositions[currentHelpScreen-1], helpPanel.transform.localPosition.y, 0f), 6.0f);
+			SpringPanel.Begin(helpPanel, new Vector3(helpPositions[currentHelpScreen-1], helpPanel.transform.localPosition.y, 0f), 6.0f);
 		}
 	}
 
@@ -333,7 +332,7 @@ public class MenuController : MonoBehaviour {
 			
 			NGUITools.SetActive(helpRightArrow, true);
 
-			SpringPanel sp = SpringPanel.Begin(helpPanel, new Vector3(helpPositions[currentHelpScreen-1], helpPanel.transform.localPosition.y, 0f), 6.0f);
+			SpringPanel.Begin(helpPanel, new Vector3(helpPositions[currentHelpScreen-1], helpPanel.transform.localPosition.y, 0f), 6.0f);
 		}
 
 	}

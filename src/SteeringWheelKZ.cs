@@ -38,8 +38,6 @@ public class SteeringWheelKZ : MonoBehaviour {
 
 		pos = cam.WorldToScreenPoint(gameObject.transform.position);
 		
-		Vector3 newpos = new Vector3(30f, 206, 0f);
-
 		truck = GameController.getInstance().truck.GetComponent<MobileCarController>();
 	}
 
@@ -65,8 +63,6 @@ public class SteeringWheelKZ : MonoBehaviour {
 		if (isDrag) {
 
 			findMyPostion = Vector3.zero;
-			
-			Ray ray  	= UICamera.currentCamera.ScreenPointToRay(Input.mousePosition);
 			
 			foreach(KeyValuePair<int, UICamera.MouseOrTouch> mt in UICamera.mTouches){
 				if(mt.Value.current != null){

@@ -47,9 +47,6 @@ public class Truck : MonoBehaviour {
 		restart();
 		trailer.GetComponent<Trailer>().restart ();
 		
-		// diff is computed but not used; the truck and trailer are both placed at trans.
-		Vector3 diff = (initTruckPosition - initTrailerPosition);
-		
 		gameObject.transform.position = trans.position;
 		gameObject.transform.rotation = trans.rotation;
 		trailer.transform.rotation   = trans.rotation;

@@ -13,7 +13,7 @@ public class UIPagePagination : MonoBehaviour {
 	/// covers it, cannot turn it back off.
 	/// </summary>
 	void OnClick(){
-		SpringPanel sp = SpringPanel.Begin(springPanel, new Vector3(value,12.94721f,0f),6f);
+		SpringPanel.Begin(springPanel, new Vector3(value,12.94721f,0f),6f);
 		Debug.Log(content.transform.localPosition);
 		UISprite[] sprites = transform.parent.GetComponentsInChildren<UISprite>();
 		foreach(UISprite sprite in sprites){

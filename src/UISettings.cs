@@ -110,7 +110,7 @@ public class UISettings : MonoBehaviour {
 	public void nextController(){
 		if(controllerCounter+1 < controllsPositions.Length){
 			controllerCounter++;
-			SpringPanel sp = SpringPanel.Begin(controlPanel, new Vector3(controllsPositions[controllerCounter],controlPanel.transform.localPosition.y,0f),10.5f);
+			SpringPanel.Begin(controlPanel, new Vector3(controllsPositions[controllerCounter],controlPanel.transform.localPosition.y,0f),10.5f);
 			updateController();
 		}
 	}
@@ -121,7 +121,7 @@ public class UISettings : MonoBehaviour {
 	public void prevController(){
 		if(controllerCounter-1 >= 0 ){
 			controllerCounter--;
-			SpringPanel sp = SpringPanel.Begin(controlPanel, new Vector3(controllsPositions[controllerCounter],controlPanel.transform.localPosition.y,0f),10.5f);
+			SpringPanel.Begin(controlPanel, new Vector3(controllsPositions[controllerCounter],controlPanel.transform.localPosition.y,0f),10.5f);
 			updateController();
 		}
 	}

@@ -101,10 +101,7 @@ public class UICamera : MonoBehaviour {
 		public Vector2 pos;
 	}
 
-	public static Camera currentCamera;
 	public static Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
-
-	void Awake() { currentCamera = GetComponent<Camera>(); }
 
 	/// <summary>Hits the active object whose box collider holds the point (x and y).</summary>
 	public static bool Raycast(Vector3 inPos, out RaycastHit hit) {

@@ -117,11 +117,6 @@ namespace UnityEngine {
 
 	public class MeshRenderer : Renderer { }
 
-	public struct Ray {
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
-	}
-
 	public struct RaycastHit {
 		public Vector3 point;
 		public Collider collider;
@@ -139,7 +134,6 @@ namespace UnityEngine {
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-		public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
 	}
 
 	public class AudioClip : Object {

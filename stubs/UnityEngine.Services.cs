@@ -26,7 +26,6 @@ namespace UnityEngine {
 		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static readonly HashSet<string> buttons = new HashSet<string>();
 		public static readonly HashSet<string> keysDown = new HashSet<string>();
-		public static Vector3 mousePosition;
 		public static readonly Gyroscope gyro = new Gyroscope();
 
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
@@ -37,7 +36,6 @@ namespace UnityEngine {
 			axes.Clear();
 			buttons.Clear();
 			keysDown.Clear();
-			mousePosition = Vector3.zero;
 			gyro.attitude = Quaternion.identity;
 			Screen.orientation = ScreenOrientation.LandscapeLeft;
 		}

@@ -236,7 +236,7 @@ public class GameSceneTest : GameTest {
 	public void SteeringWheelTurnsUnderTheFingerUpToItsLimitAndSpringsBack() {
 		SteeringWheelKZ wheel = null;
 		scene(() => {
-			make<Camera>("Camera").gameObject.AddComponent<UICamera>();
+			make<Camera>("Camera");
 			wheel = make<SteeringWheelKZ>("Wheel");
 			wheel.gameObject.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
 			wheel.maximumAngle = 60;
