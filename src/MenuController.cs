@@ -260,7 +260,7 @@ public class MenuController : MonoBehaviour {
 				NGUITools.SetActive(helpLeftArrow, false);
 			}
 
-			if(currentHelpScreen == 5){
+			if(currentHelpScreen == helpPositions.Length){
 				NGUITools.SetActive(helpRightArrow, false);
 			}
 		}
@@ -305,7 +305,7 @@ public class MenuController : MonoBehaviour {
 
 			Debug.Log(currentHelpScreen);
 
-			if(currentHelpScreen == 5){
+			if(currentHelpScreen == helpPositions.Length){
 				NGUITools.SetActive(helpRightArrow, false);
 			}else{
 				NGUITools.SetActive(helpRightArrow, true);

@@ -40,7 +40,7 @@ public class UISettingsBar : MonoBehaviour {
 	/// 0.46.
 	/// </summary>
 	public void setValue(float val){
-		_val = (int)Mathf.Round(val*100);
+		_val = Mathf.Round(val*100);
 		updateBar();
 	}
 
